@@ -285,8 +285,9 @@ public class BaseMap : BaseDeco {
                 }
         }
 
-        // Only the background is turned back on here. The chosen edge and wall stay inactive.
         mapBackground.gameObject.SetActive( true );
+        mapEdge.gameObject.SetActive( true );
+        tempWall.gameObject.SetActive( true );
     }
 
     public void ConnectToMap( BaseMap lastMap, int dir ) {
@@ -302,11 +303,10 @@ public class BaseMap : BaseDeco {
         var lastPos = lastMap.transform.position;
         var lastConDis = lastMap.connectDistance;
         var newPos = lastPos;
-        // Places this map beside lastMap, with a fixed extra gap of 1.08 added whatever the
-        // direction. For example, lastMap at x 0 with both connect distances at 10 gives x 21.08
-        // for dir 1 and x -18.92 for dir -1. With dir 0 no link is set and the map sits at
-        // lastMap.x + 1.08.
-        newPos.x += ( lastConDis + connectDistance ) * dir + 1.08f;
+        // Places this map beside lastMap with an extra gap of 1.08 on that side. For example,
+        // lastMap at x 0 with both connect distances at 10 gives x 21.08 for dir 1 and x -21.08
+        // for dir -1. With dir 0 no link is set and the map sits on lastMap.
+        newPos.x += ( lastConDis + connectDistance + 1.08f ) * dir;
         transform.position = newPos;
     }
 
@@ -435,8 +435,8 @@ public class BaseMap : BaseDeco {
                             gaveUp = true;
                         }
 
-                        // The loop stops only once couldSpawn exceeds spawnCount.
-                        if ( couldSpawn > spawnCount ) {
+                        // The loop stops once spawnCount mobs have spawned.
+                        if ( couldSpawn >= spawnCount ) {
                             gaveUp = true;
                         }
 

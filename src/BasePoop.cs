@@ -31,9 +31,7 @@ public class BasePoop : BaseItem {
 	public override void Update () {
 		
 		
-		// Random.Range with ints excludes the upper bound, so index 0 is never chosen and one
-		// slime gives an empty range that returns 1.
-		int rslime = Random.Range(1, GameManager._Instance.playerData.slimeData.Count);
+		int rslime = Random.Range(0, GameManager._Instance.playerData.slimeData.Count);
 		// The payout is recomputed every frame, so the amount paid is whatever was rolled on the
 		// frame of the tap.
 		itemValue =  Random.Range(GameManager._Instance.slimeList.Count*( GameManager._Instance.GetSlimeData(rslime).classType+1), GameManager._Instance.GetSlimeData(rslime).level * GameManager._Instance.playerData.slimeData.Count * GameManager._Instance.GetSlimeData(rslime).classType);

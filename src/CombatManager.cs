@@ -394,7 +394,7 @@ public class CombatManager : MonoBehaviour
 	{
 		tiledMapCount = 0;
 		int idx = mapLevel;
-		GameObject goMap = Instantiate (SlimeDatabase.Maps [idx]);
+		GameObject goMap = Instantiate (GameManager._Instance.database.Maps [idx]);
 		tiledMapCurrent = goMap.GetComponent<BaseMap> ();
 		Vector3 goPoint = camera.transform.position;
 		goPoint.z = 0f;
@@ -418,7 +418,7 @@ public class CombatManager : MonoBehaviour
 				if (poolMapTiles && tiledMapLeft != null){
 					Destroy(tiledMapLeft.gameObject);
 				}
-				GameObject goMap = Instantiate (SlimeDatabase.Maps [idx]);
+				GameObject goMap = Instantiate (GameManager._Instance.database.Maps [idx]);
 				nextMap = goMap.GetComponent<BaseMap> ();
 			}
 			tiledMapRight = nextMap;
@@ -432,7 +432,7 @@ public class CombatManager : MonoBehaviour
 				if (poolMapTiles && tiledMapRight != null){
 					Destroy(tiledMapRight.gameObject);
 				}
-				GameObject goMap = Instantiate (SlimeDatabase.Maps [idx]);
+				GameObject goMap = Instantiate (GameManager._Instance.database.Maps [idx]);
 				nextMap = goMap.GetComponent<BaseMap> ();
 			}
 			tiledMapLeft = nextMap;

@@ -60,10 +60,10 @@ public class ProtoFireRange : MonoBehaviour
 
 	private void Awake()
 	{
-		for (int i = 0; i < SlimeDatabase.FriendlySlimes.Length; i++)
+		for (int i = 0; i < GameManager._Instance.database.Friendlies.Length; i++)
 		{
 			// Columns are stacked upward by mobSpacing; with 1.5, rows sit at local y 0, 1.5, 3.
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(SlimeDatabase.FriendlySlimes[i], this.slimePivot, true);
+			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(GameManager._Instance.database.Friendlies[i], this.slimePivot, true);
 			this.allSlimes.Add(gameObject);
 			gameObject.transform.localPosition = new Vector3(0f, (float)i * this.mobSpacing, 0f);
 			// Recorded after localPosition is set, so this is the world-space home the slime is
@@ -75,11 +75,11 @@ public class ProtoFireRange : MonoBehaviour
 			int num = i;
 			// With fewer enemy mobs than slimes, the extra columns reuse mob 0, e.g. 5 slimes and
 			// 3 mobs give columns 3 and 4 mob 0.
-			if (num >= SlimeDatabase.EnemyMobs.Length)
+			if (num >= GameManager._Instance.database.Enemies.Length)
 			{
 				num = 0;
 			}
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(SlimeDatabase.EnemyMobs[num], this.mobPivot, true);
+			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(GameManager._Instance.database.Enemies[num], this.mobPivot, true);
 			this.allMobs.Add(gameObject2);
 			gameObject2.transform.localPosition = new Vector3(0f, (float)i * this.mobSpacing, 0f);
 			this.mobStartPos.Add(gameObject2.transform.position);
@@ -180,12 +180,11 @@ public class ProtoFireRange : MonoBehaviour
 			yield return new WaitForSeconds(this.slimesAutoDelay);
 			this.currentSlime.Attack(this.currentMob.transform.position, null);
 		}
-		// This flag only adds the delay; the mob attacks in either case.
 		if (this.mobsAutoAttack)
 		{
 			yield return new WaitForSeconds(this.mobsAutoDelay);
+			this.currentMob.Attack(this.currentSlime.transform.position);
 		}
-		this.currentMob.Attack(this.currentSlime.transform.position);
 		this.mobIndex++;
 		this.slimeIndex++;
 		yield return new WaitForSeconds(this.fireRate);

@@ -273,6 +273,7 @@ namespace Peldarix
             OnWalk += PlayWalkAnimation;
             OnIdle += PlayIdleAnimation;
             OnAttack += PlayAttackAnimation;
+            OnHit += ProcessHit;
             OnDeath += ProcessDeath;
             // OnDeath runs in subscription order: death processing, then rewards, then removal
             // from combat.
@@ -291,6 +292,7 @@ namespace Peldarix
             OnWalk -= PlayWalkAnimation;
             OnIdle -= PlayIdleAnimation;
             OnAttack -= PlayAttackAnimation;
+            OnHit -= ProcessHit;
             OnDeath -= ProcessDeath;
             OnDeath -= ProcessRewards;
             OnDeath -= RemoveFromCombat;

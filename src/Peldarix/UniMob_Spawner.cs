@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Peldarix
+{
+    public class UniMob_Spawner : MonoBehaviour
+    {
+    }
+}
