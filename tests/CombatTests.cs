@@ -35,6 +35,14 @@ public class CombatTests
 		Assert.Contains (gm.soundManager.mobDeathExplode, gm.soundManager.effectsSource.played);
 		Assert.Equal ("Zone 0  Difficulty " + kills, gm.uiManager.combatMapText.text);
 		Assert.True (scene.slime.transform.position.x > 0f);
+
+		BaseSlime first = scene.slime;
+		scene.combatManager.gameObject.SetActive (false);
+		scene.combatManager.gameObject.SetActive (true);
+		Host.Run (Host.FrameTime);
+		Assert.True (first == null);
+		Assert.NotNull (scene.slime);
+		Assert.True (gm.inputManager.touchJoyStickLeft.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -85,6 +93,8 @@ public class CombatTests
 		Assert.Contains (mob, scene.combatManager.enemies);
 
 		mob.TakeDamage (1);
+		Host.Run (Host.FrameTime);
+		Assert.True (mob.hpBar.transform.localScale.x < 1f);
 		Assert.True (mob.mob_EffectsParent.GetChild (2).GetComponentInChildren<ParticleSystem> ().isPlaying);
 		Assert.Contains (gm.soundManager.mobOnHit, gm.soundManager.effectsSource.played);
 		Assert.Contains (gm.uiManager.GetComponentsInChildren<Text> (), t => t.text == "1" && t.color.r == 1f);
@@ -97,6 +107,7 @@ public class CombatTests
 		Assert.Equal (mob.mobCoin, gm.playerData.coins);
 		Assert.DoesNotContain (mob, scene.combatManager.enemies);
 		Host.Run (25f);
+		Assert.Equal (15, scene.combatManager.deathParticles.particleCount);
 		Assert.False (mob.gameObject.activeSelf);
 	}
 

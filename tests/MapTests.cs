@@ -5,19 +5,10 @@ using Xunit;
 
 public class MapTests
 {
-	static PenScene Start ()
-	{
-		PenScene scene = PenScene.Build ();
-		Random.InitState (7);
-		Engine.Play ();
-		Host.Run (Host.FrameTime);
-		return scene;
-	}
-
 	[Fact]
 	public void SetMapSizeShowsOnlyThatSizesBackgroundEdgeAndWall ()
 	{
-		BaseMap map = Start ().map;
+		BaseMap map = PenTests.Start ().map;
 		foreach (BaseMap.MapSize size in new[] { BaseMap.MapSize.Small, BaseMap.MapSize.Large }) {
 			map.SetMapSize (size);
 			for (int i = 0; i < 3; i++) {
@@ -32,7 +23,7 @@ public class MapTests
 	[Fact]
 	public void ConnectToMapPlacesTheMapAtTheSameDistanceOnEitherSide ()
 	{
-		BaseMap last = Start ().map;
+		BaseMap last = PenTests.Start ().map;
 		last.transform.position = new Vector3 (5f, 1f, 0f);
 		BaseMap right = Object.Instantiate (last), left = Object.Instantiate (last);
 		right.ConnectToMap (last, 1);
@@ -47,7 +38,7 @@ public class MapTests
 	[Fact]
 	public void MapRandomizeActivatesOneMapObject ()
 	{
-		BaseMap map = Start ().map;
+		BaseMap map = PenTests.Start ().map;
 		map.MapRandomize ();
 		Assert.Equal (1, Enumerable.Range (0, 3).Count (i => map.mapObjects.GetChild (i).gameObject.activeSelf));
 	}
@@ -55,8 +46,9 @@ public class MapTests
 	[Fact]
 	public void SpawnObjectsPlacesSpawnablesByQuadrantRowAndClearObjectsHidesThem ()
 	{
-		BaseMap map = Start ().map;
+		BaseMap map = PenTests.Start ().map;
 		map.spawnableChances = new[] { 1f, 1f };
+		map.mapBackground.sortingLayerID = 3;
 		map.GetQuadrantCenters ();
 		Assert.Equal (16, map.quadrantCenters.Count);
 		Assert.Equal (map.quadrantCenters[0].y, map.quadrantCenters[3].y);
@@ -73,6 +65,7 @@ public class MapTests
 			Transform obj = spawned.GetChild (i);
 			Assert.True (obj.gameObject.activeSelf);
 			Assert.Equal ((int)(obj.position.y * -1000), obj.GetComponent<SortingGroup> ().sortingOrder);
+			Assert.Equal (3, obj.GetComponent<SortingGroup> ().sortingLayerID);
 		}
 		Assert.Contains (Enumerable.Range (0, spawned.childCount), i => spawned.GetChild (i).localScale.x < 0f);
 
@@ -103,7 +96,7 @@ public class MapTests
 	[Fact]
 	public void PlayerAndCameraPositionsFollowTheEdgesAndTheView ()
 	{
-		BaseMap map = Start ().map;
+		BaseMap map = PenTests.Start ().map;
 		Camera.main.transform.position = new Vector3 (1f, 2f, -10f);
 		float start = map.mapEdge.GetChild (0).position.x, end = map.mapEdge.GetChild (1).position.x, halfView = 17.78f / 2f;
 		Assert.Equal (start - halfView / 2f, map.playerStartPos0.x, 2);
