@@ -50,7 +50,7 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
-	public enum HideFlags { None, DontSave }
+	public enum HideFlags { None }
 
 	public enum TextureWrapMode { Repeat, Clamp }
 
