@@ -47,8 +47,8 @@ public class RangeScene
 
 	public string Columns ()
 	{
-		return string.Join ("  ", slimes.Zip (mobs, (s, m) => string.Format ("{0} {1}/{2} vs {3} {4}/{5}",
-			s.name, s.slimeStats.currentHealth, s.slimeStats.maxHealth, m.name, m.mobStats.healthCurrent, m.mobStats.healthMax)));
+		return string.Join ("  ", slimes.Zip (mobs, (s, m) => string.Format ("{0} x {1:0.00} {2}/{3} vs {4} {5}/{6}",
+			s.name, s.transform.position.x, s.slimeStats.currentHealth, s.slimeStats.maxHealth, m.name, m.mobStats.healthCurrent, m.mobStats.healthMax)));
 	}
 
 	public static void Show (float seconds)

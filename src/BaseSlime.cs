@@ -125,6 +125,8 @@ public class BaseSlime : BaseObject {
 	public void DamagedBehavior()
 	{
 		isKnockedBack = true;
+		// isMoving starts ResolveKnockback, which ends the knockback 0.4 seconds on.
+		isMoving();
 		myBody.velocity = Vector2.left * knockBackSpeed;
 		if(myRendererHitfx != null)
 		{

@@ -43,7 +43,7 @@ public class RangeTests
 	}
 
 	[Fact]
-	public void DanceAllHealsToAThirdThenEverySlimeAttacksThenEveryMob ()
+	public void DanceAllHealsToAThirdThenEverySlimeAttacksThenEveryMobAndHitSlimesSlideHome ()
 	{
 		RangeScene scene = Start (true, true);
 		Host.Run (0.9f);
@@ -54,7 +54,10 @@ public class RangeTests
 		Assert.False (DG.Tweening.DOTween.IsTweening (scene.slimes[1].gameObject.GetInstanceID ()));
 
 		scene.mobs[1].mobStats.healthCurrent = 5;
-		Host.Run (1f);
+		Host.Run (0.5f);
+		Assert.False (scene.slimes[1].isKnockedBack);
+		Assert.True (DG.Tweening.DOTween.IsTweening (scene.slimes[1].gameObject.GetInstanceID ()));
+		Host.Run (0.5f);
 		Assert.Equal (35, scene.mobs[1].mobStats.healthCurrent);
 	}
 }
