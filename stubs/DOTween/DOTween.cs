@@ -1,5 +1,5 @@
 // Stand-in for the DOTween tweening library (DG.Tweening): tweens that the engine stand-in advances each frame and
-// that call their callbacks. Only the calls the scripts make; linear and quad eases, others fall back to linear.
+// that call their callbacks. Only the calls the scripts make; linear and out-quad eases, others fall back to linear.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,7 +8,7 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
-	public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
+	public enum Ease { Unset, Linear, OutQuad }
 
 	public enum RotateMode { Fast, FastBeyond360 }
 
@@ -27,9 +27,7 @@ namespace DG.Tweening
 		{
 			switch (ease)
 			{
-				case Ease.InQuad: return t * t;
 				case Ease.OutQuad: return t * (2f - t);
-				case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
 				default: return t;
 			}
 		}

@@ -339,19 +339,17 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
-		public static float time { get { return (float)Engine.now; } }
 		public static float timeSinceLevelLoad { get { return (float)Engine.now; } }
 	}
 
 	public static class Input
 	{
-		static bool pressed, wasPressed, down, up;
+		static bool pressed, wasPressed, down;
 
 		public static Vector3 mousePosition { get; private set; }
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButton(int button) { return button == 0 && pressed; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 
 		internal static void SetMouse(Vector3 position, bool isPressed)
 		{
@@ -362,13 +360,12 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			down = pressed && !wasPressed;
-			up = !pressed && wasPressed;
 		}
 
 		internal static void EndFrame()
 		{
 			wasPressed = pressed;
-			down = up = false;
+			down = false;
 		}
 	}
 

@@ -7,7 +7,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera looking down z; the host sets its size and pixel dimensions.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public int pixelWidth = 1920;
 		public int pixelHeight = 1080;
@@ -107,7 +106,6 @@ namespace UnityEngine
 	{
 		public Material sharedMaterial;
 		public int sortingLayerID;
-		public int sortingOrder;
 
 		/// <summary>World-space bounds; the base renderer has no extent.</summary>
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
