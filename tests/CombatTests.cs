@@ -8,7 +8,7 @@ using Xunit;
 
 public class CombatTests
 {
-	static CombatScene Start ()
+	internal static CombatScene Start ()
 	{
 		CombatScene scene = CombatScene.Build ();
 		Random.InitState (7);

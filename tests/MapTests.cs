@@ -76,8 +76,7 @@ public class MapTests
 	[Fact]
 	public void SpawnMobsSpawnsExactlyTheCountOfEachMobNearTheQuadrants ()
 	{
-		CombatScene scene = CombatScene.Build ();
-		Engine.Play ();
+		CombatScene scene = CombatTests.Start ();
 		BaseMap map = Object.Instantiate (scene.gameManager.database.Maps[0]).GetComponent<BaseMap> ();
 		Host.Run (Host.FrameTime);
 		map.SpawnMobs ();
