@@ -313,12 +313,15 @@ public class BaseMap : BaseDeco {
 
     public void MapRandomize() {
         int count = mapObjects.childCount;
-        // Exactly one random child is activated and the others keep their state. With no children,
+        // Exactly one random child is activated and the others are deactivated. With no children,
         // nothing happens.
         var rand = UnityEngine.Random.Range(0, count);
         for ( int i = 0; i < count; i++ ) {
             if ( i == rand ) {
                 mapObjects.GetChild( i ).gameObject.SetActive( true );
+            }
+            else {
+                mapObjects.GetChild( i ).gameObject.SetActive( false );
             }
         }
     }

@@ -157,7 +157,7 @@ public class CombatManager : MonoBehaviour
 
 		// Keeps enemies[0] as the nearest mob; Update steers and attacks toward index 0, so this
 		// order must hold before the next Update.
-		if (enemies.Count > 1 && enemies[0] != null) {
+		if (enemies.Count > 1 && enemies[0] != null && playerSlime != null) {
 			enemies.Sort ( delegate(UniMob_Base e1, UniMob_Base e2) {
 				return Vector3.Distance (e1.transform.position, playerSlime.transform.position).CompareTo (Vector3.Distance (e2.transform.position, playerSlime.transform.position));
 			});
@@ -577,7 +577,7 @@ public class CombatManager : MonoBehaviour
 		float bleh = Random.Range (0, 100) / 100f;
 		
 		// Check if mob ID exists
-		if (bleh > mobSpawnChance 
+		if (bleh < mobSpawnChance 
 			&& GameManager._Instance.database != null 
 			&& GameManager._Instance.database.Enemies.Length > 0) {
 			

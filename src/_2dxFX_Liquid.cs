@@ -18,7 +18,7 @@ using UnityEngine.UI;
 
 	/// <summary>
 	/// The getter reloads the resource on every access. The setter keeps only the given material's
-	/// shader and writes it onto the loaded shared asset.
+	/// shader and writes it onto the loaded shared asset, if that asset is there.
 	/// </summary>
 	Material defaultMaterial 
 	   {
@@ -29,7 +29,7 @@ using UnityEngine.UI;
 	       }
 	     set 
 	       {  defaultMatt = (Material)Resources.Load("Matts/Sprites(Default)");
-	        defaultMatt.shader = value.shader; }
+	        if(defaultMatt != null) defaultMatt.shader = value.shader; }
 	   }
 	   
 		 Image CanvasImage;	
@@ -119,11 +119,11 @@ using UnityEngine.UI;
 		if(gameObject.GetComponent<Image> () != null && CanvasImage == null){
 			CanvasImage = gameObject.GetComponent<Image> ();
 			}
+		if( tempMaterial != null) DestroyImmediate( tempMaterial );
 		// The default material is restored on destroy only in the editor outside play mode.
 		if(!Application.isPlaying)
 		if(Application.isEditor)
 	     {
-			if( tempMaterial != null) DestroyImmediate( tempMaterial );
 			if(gameObject.activeSelf == true)
 		   if(defaultMaterial != null)
 		   {
@@ -176,11 +176,12 @@ using UnityEngine.UI;
 			CanvasImage = gameObject.GetComponent<Image> ();
 			}	
 		if(defaultMaterial == null) defaultMaterial = new Material (Shader.Find("Sprites/Default"));	
-		// Without a ForceMaterial, each enable builds a new temporary material and resumes pushing
+		// Without a ForceMaterial, each enable replaces the temporary material and resumes pushing
 		// values. With one, ActiveChange is left as it was.
 		if(ForceMaterial == null)
 		{
 	    ActiveChange = true;
+		if( tempMaterial != null) DestroyImmediate( tempMaterial );
 		tempMaterial = new Material (Shader.Find(shader));
 		tempMaterial.hideFlags = HideFlags.None;
 

@@ -26,6 +26,7 @@ public class CombatTests
 		Assert.True (scene.slime.transform.position.x < scene.camera.ScreenToWorldPoint (Vector3.zero).x);
 		Host.Run (1f);
 		Assert.Equal (scene.slime.transform.position.x, scene.camera.transform.position.x, 2);
+		float entered = scene.slime.transform.position.x;
 
 		Host.Run (29f);
 		int kills = scene.combatManager.difficulty;
@@ -34,7 +35,7 @@ public class CombatTests
 		Assert.True (gm.playerData.coins > 0);
 		Assert.Contains (gm.soundManager.mobDeathExplode, gm.soundManager.effectsSource.played);
 		Assert.Equal ("Zone 0  Difficulty " + kills, gm.uiManager.combatMapText.text);
-		Assert.True (scene.slime.transform.position.x > 0f);
+		Assert.True (scene.slime.transform.position.x > entered + 5f);
 
 		BaseSlime first = scene.slime;
 		scene.combatManager.gameObject.SetActive (false);
@@ -65,7 +66,7 @@ public class CombatTests
 	{
 		CombatScene scene = Start ();
 		scene.combatManager.autoMoves = false;
-		scene.combatManager.mobSpawnChance = 1f;
+		scene.combatManager.mobSpawnChance = 0f;
 		scene.slime.transform.position = Vector3.zero;
 		Host.Run (1.2f);
 		Assert.Equal (0, scene.combatManager.tiledMapCount);
@@ -86,7 +87,7 @@ public class CombatTests
 	{
 		CombatScene scene = Start ();
 		GameManager gm = scene.gameManager;
-		scene.combatManager.mobSpawnChance = 1f;
+		scene.combatManager.mobSpawnChance = 0f;
 		Host.Run (1.2f);
 		UniMob_Base mob = Object.Instantiate (gm.database.Enemies[0]).GetComponent<UniMob_Base> ();
 		Host.Run (1f);
@@ -112,12 +113,60 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void MobsSpawnAtTheSpawnChance ()
+	{
+		CombatScene scene = Start ();
+		Host.Run (1.2f);
+		int before = scene.combatManager.enemies.Count;
+		for (int i = 0; i < 100; i++) {
+			scene.combatManager.SpawnAMob ();
+		}
+		Assert.InRange (scene.combatManager.enemies.Count - before, 70, 90);
+	}
+
+	[Fact]
+	public void AMobAggroesTheClosestLiveTargetInsideItsRadiusAndNeverItself ()
+	{
+		CombatScene scene = Start ();
+		scene.combatManager.autoMoves = false;
+		scene.combatManager.autoAttacks = false;
+		scene.combatManager.mobSpawnChance = 0f;
+		Host.Run (1.2f);
+		UniMob_Base mob = Object.Instantiate (scene.gameManager.database.Enemies[0]).GetComponent<UniMob_Base> ();
+		mob.transform.position = scene.slime.transform.position + Vector3.right * 3f;
+		Host.Run (1f);
+		Assert.Same (scene.slime.transform, mob.closestAgroTarget);
+
+		// The cached target leaves the radius before the next scan.
+		scene.slime.transform.position -= Vector3.right * 20f;
+		Host.Run (Host.FrameTime);
+		Assert.Null (mob.closestAgroTarget);
+
+		// The player mask also matches the mob's own collider.
+		mob.whatIsPlayer |= 1 << Host.MobLayer;
+		scene.slime.transform.position = mob.transform.position - Vector3.right * 3f;
+		Host.Run (1.5f);
+		Assert.Same (scene.slime.transform, mob.closestAgroTarget);
+
+		// The first cached target is destroyed before the next scan; a slime further off is still in range.
+		BaseSlime other = Object.Instantiate (scene.gameManager.database.Friendlies[0]).GetComponent<BaseSlime> ();
+		other.transform.position = mob.transform.position + Vector3.right * 5f;
+		Host.Run (1.5f);
+		Object.Destroy (scene.slime.gameObject);
+		Host.Run (2 * Host.FrameTime);
+		Assert.Same (other.transform, mob.closestAgroTarget);
+		// The next scan finds the mob's own collider first.
+		Host.Run (1.5f);
+		Assert.Same (other.transform, mob.closestAgroTarget);
+	}
+
+	[Fact]
 	public void WithAutoMovesOffTheJoystickDragMovesTheSlime ()
 	{
 		CombatScene scene = Start ();
 		scene.combatManager.autoMoves = false;
 		scene.combatManager.autoAttacks = false;
-		scene.combatManager.mobSpawnChance = 1f;
+		scene.combatManager.mobSpawnChance = 0f;
 		Host.Run (1.2f);
 		Vector3 from = scene.slime.transform.position;
 		Engine.SetMouse (new Vector3 (100f, 100f, 0f), true);

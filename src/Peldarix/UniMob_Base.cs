@@ -176,24 +176,25 @@ namespace Peldarix
             float _closestDist = 0f;
             if (agroTargets != null && agroTargets.Length > 0)
             {
-                // The first hit seeds the closest distance. If it is outside the agro radius, the
-                // search bound is clamped to the radius so that only targets strictly inside it
-                // can win.
-                _closestDist = Vector3.Distance(this.transform.position, agroTargets[0].transform.position);
+                // The first hit seeds the closest distance. If it is destroyed, outside the agro
+                // radius or this mob's own collider, the search bound is clamped to the radius so
+                // that only other targets strictly inside it can win.
+                _closestDist = agroTargets[0] != null ? Vector3.Distance(this.transform.position, agroTargets[0].transform.position) : agroRadius;
 
                 // Agro radius
-                if (_closestDist < agroRadius)
+                if (_closestDist < agroRadius && agroTargets[0].transform != transform)
                 {
                     closestAgroTarget = agroTargets[0].transform;
                 }
                 else
                 {
                     _closestDist = agroRadius;
+                    closestAgroTarget = null;
                 }
 
                 for (int i = 0; i < agroTargets.Length; i++)
                 {
-                    if (agroTargets[i] != null)
+                    if (agroTargets[i] != null && agroTargets[i].transform != transform)
                     {
                         float _dist = Vector3.Distance(this.transform.position, agroTargets[i].transform.position);
                         if (_dist < _closestDist)
@@ -564,7 +565,7 @@ namespace Peldarix
                 float _x = 0f;
                 if (mob_SpriteFlipToTarget && closestAgroTarget != null)
                 {
-                    _x = (agroTargets[0].transform.position - this.transform.position).x;
+                    _x = (closestAgroTarget.position - this.transform.position).x;
                 }
                 else if (mob_SpriteFlipToVelocity)
                 {
@@ -612,7 +613,7 @@ namespace Peldarix
                 float _x = 0f;
                 if (mob_SpriteFlipToTarget && closestAgroTarget != null)
                 {
-                    _x = (agroTargets[0].transform.position - this.transform.position).x;
+                    _x = (closestAgroTarget.position - this.transform.position).x;
                 }
                 else if (mob_SpriteFlipToVelocity)
                 {
@@ -658,7 +659,7 @@ namespace Peldarix
                 float _x = 0f;
                 if (mob_SpriteFlipToTarget && closestAgroTarget != null)
                 {
-                    _x = (agroTargets[0].transform.position - this.transform.position).x;
+                    _x = (closestAgroTarget.position - this.transform.position).x;
                 }
                 else if (mob_SpriteFlipToVelocity)
                 {
