@@ -16,6 +16,17 @@ public class CombatTests
 		return scene;
 	}
 
+	/// <summary>Combat past its loading screen, with the slime moving and attacking only when told and no mobs spawning.</summary>
+	static CombatScene StartStill ()
+	{
+		CombatScene scene = Start ();
+		scene.combatManager.autoMoves = false;
+		scene.combatManager.autoAttacks = false;
+		scene.combatManager.mobSpawnChance = 0f;
+		Host.Run (1.2f);
+		return scene;
+	}
+
 	[Fact]
 	public void CombatSceneLoadsTheSlimeThenKillsMobsForExperienceAndCoins ()
 	{
@@ -127,11 +138,7 @@ public class CombatTests
 	[Fact]
 	public void AMobAggroesTheClosestLiveTargetInsideItsRadiusAndNeverItself ()
 	{
-		CombatScene scene = Start ();
-		scene.combatManager.autoMoves = false;
-		scene.combatManager.autoAttacks = false;
-		scene.combatManager.mobSpawnChance = 0f;
-		Host.Run (1.2f);
+		CombatScene scene = StartStill ();
 		UniMob_Base mob = Object.Instantiate (scene.gameManager.database.Enemies[0]).GetComponent<UniMob_Base> ();
 		mob.transform.position = scene.slime.transform.position + Vector3.right * 3f;
 		Host.Run (1f);
@@ -163,11 +170,7 @@ public class CombatTests
 	[Fact]
 	public void WithAutoMovesOffTheJoystickDragMovesTheSlime ()
 	{
-		CombatScene scene = Start ();
-		scene.combatManager.autoMoves = false;
-		scene.combatManager.autoAttacks = false;
-		scene.combatManager.mobSpawnChance = 0f;
-		Host.Run (1.2f);
+		CombatScene scene = StartStill ();
 		Vector3 from = scene.slime.transform.position;
 		Engine.SetMouse (new Vector3 (100f, 100f, 0f), true);
 		Host.Run (Host.FrameTime);
