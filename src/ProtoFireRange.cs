@@ -63,28 +63,28 @@ public class ProtoFireRange : MonoBehaviour
 		for (int i = 0; i < GameManager._Instance.database.Friendlies.Length; i++)
 		{
 			// Columns are stacked upward by mobSpacing; with 1.5, rows sit at local y 0, 1.5, 3.
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(GameManager._Instance.database.Friendlies[i], this.slimePivot, true);
-			this.allSlimes.Add(gameObject);
-			gameObject.transform.localPosition = new Vector3(0f, (float)i * this.mobSpacing, 0f);
+			GameObject slimeObject = UnityEngine.Object.Instantiate<GameObject>(GameManager._Instance.database.Friendlies[i], this.slimePivot, true);
+			this.allSlimes.Add(slimeObject);
+			slimeObject.transform.localPosition = new Vector3(0f, i * this.mobSpacing, 0f);
 			// Recorded after localPosition is set, so this is the world-space home the slime is
 			// tweened back to.
-			this.startPos.Add(gameObject.transform.position);
-			BaseSlime component = gameObject.transform.GetComponent<BaseSlime>();
-			component.Awake();
-			component.combatMode = true;
-			int num = i;
+			this.startPos.Add(slimeObject.transform.position);
+			BaseSlime slime = slimeObject.transform.GetComponent<BaseSlime>();
+			slime.Awake();
+			slime.combatMode = true;
+			int enemyIndex = i;
 			// With fewer enemy mobs than slimes, the extra columns reuse mob 0, e.g. 5 slimes and
 			// 3 mobs give columns 3 and 4 mob 0.
-			if (num >= GameManager._Instance.database.Enemies.Length)
+			if (enemyIndex >= GameManager._Instance.database.Enemies.Length)
 			{
-				num = 0;
+				enemyIndex = 0;
 			}
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(GameManager._Instance.database.Enemies[num], this.mobPivot, true);
-			this.allMobs.Add(gameObject2);
-			gameObject2.transform.localPosition = new Vector3(0f, (float)i * this.mobSpacing, 0f);
-			this.mobStartPos.Add(gameObject2.transform.position);
-			BaseMob component2 = gameObject2.transform.GetComponent<BaseMob>();
-			component2.Awake();
+			GameObject mobObject = UnityEngine.Object.Instantiate<GameObject>(GameManager._Instance.database.Enemies[enemyIndex], this.mobPivot, true);
+			this.allMobs.Add(mobObject);
+			mobObject.transform.localPosition = new Vector3(0f, i * this.mobSpacing, 0f);
+			this.mobStartPos.Add(mobObject.transform.position);
+			BaseMob mob = mobObject.transform.GetComponent<BaseMob>();
+			mob.Awake();
 		}
 	}
 
@@ -92,17 +92,17 @@ public class ProtoFireRange : MonoBehaviour
 	{
 		for (int i = 0; i < this.allSlimes.Count; i++)
 		{
-			Vector3 b = this.startPos[i];
-			Rigidbody2D component = this.allSlimes[i].transform.GetComponent<Rigidbody2D>();
-			int instanceID = component.gameObject.GetInstanceID();
-			if (!this.allSlimes[i].GetComponent<BaseSlime>().isKnockedBack && this.allSlimes[i].transform.position != b && !this.allSlimes[i].GetComponent<BaseSlime>().isMoving() && !this.allSlimes[i].GetComponent<BaseSlime>().isAttacking)
+			Vector3 home = this.startPos[i];
+			Rigidbody2D body = this.allSlimes[i].transform.GetComponent<Rigidbody2D>();
+			int instanceID = body.gameObject.GetInstanceID();
+			if (!this.allSlimes[i].GetComponent<BaseSlime>().isKnockedBack && this.allSlimes[i].transform.position != home && !this.allSlimes[i].GetComponent<BaseSlime>().isMoving() && !this.allSlimes[i].GetComponent<BaseSlime>().isAttacking)
 			{
 				// The tween is keyed by the object's instance ID, so this check stops a new return
 				// tween stacking on one already running.
 				if (!DOTween.IsTweening(instanceID))
 				{
 					// Speed-based, so returnSpeed is units per second rather than a duration.
-					component.DOMove(b, this.returnSpeed, false).SetSpeedBased(true).SetId(instanceID);
+					body.DOMove(home, this.returnSpeed, false).SetSpeedBased(true).SetId(instanceID);
 				}
 			}
 			else if ((this.allSlimes[i].GetComponent<BaseSlime>().isAttacking || this.allSlimes[i].GetComponent<BaseSlime>().isKnockedBack) && DOTween.IsTweening(instanceID))
@@ -113,19 +113,19 @@ public class ProtoFireRange : MonoBehaviour
 		}
 		for (int j = 0; j < this.allSlimes.Count; j++)
 		{
-			Vector3 b2 = this.mobStartPos[j];
-			Rigidbody2D component2 = this.allMobs[j].transform.GetComponent<Rigidbody2D>();
-			int instanceID2 = component2.gameObject.GetInstanceID();
-			if (!this.allMobs[j].GetComponent<BaseMob>().isKnockedBack && this.allMobs[j].transform.position != b2 && !this.allMobs[j].GetComponent<BaseMob>().isMoving() && !this.allMobs[j].GetComponent<BaseMob>().isAttacking)
+			Vector3 mobHome = this.mobStartPos[j];
+			Rigidbody2D mobBody = this.allMobs[j].transform.GetComponent<Rigidbody2D>();
+			int mobInstanceID = mobBody.gameObject.GetInstanceID();
+			if (!this.allMobs[j].GetComponent<BaseMob>().isKnockedBack && this.allMobs[j].transform.position != mobHome && !this.allMobs[j].GetComponent<BaseMob>().isMoving() && !this.allMobs[j].GetComponent<BaseMob>().isAttacking)
 			{
-				if (!DOTween.IsTweening(instanceID2))
+				if (!DOTween.IsTweening(mobInstanceID))
 				{
-					component2.DOMove(b2, this.returnSpeed, false).SetSpeedBased(true).SetId(instanceID2);
+					mobBody.DOMove(mobHome, this.returnSpeed, false).SetSpeedBased(true).SetId(mobInstanceID);
 				}
 			}
-			else if ((this.allMobs[j].GetComponent<BaseMob>().isAttacking || this.allMobs[j].GetComponent<BaseMob>().isKnockedBack) && DOTween.IsTweening(instanceID2))
+			else if ((this.allMobs[j].GetComponent<BaseMob>().isAttacking || this.allMobs[j].GetComponent<BaseMob>().isKnockedBack) && DOTween.IsTweening(mobInstanceID))
 			{
-				DOTween.Kill(instanceID2, false);
+				DOTween.Kill(mobInstanceID, false);
 			}
 		}
 		if (!this.insideCoro)
@@ -146,9 +146,8 @@ public class ProtoFireRange : MonoBehaviour
 	{
 		for (int i = 0; i < this.allSlimes.Count; i++)
 		{
-			int index = i;
-			BaseSlime slime = this.allSlimes[index].transform.GetComponent<BaseSlime>();
-			BaseMob mob = this.allMobs[index].transform.GetComponent<BaseMob>();
+			BaseSlime slime = this.allSlimes[i].transform.GetComponent<BaseSlime>();
+			BaseMob mob = this.allMobs[i].transform.GetComponent<BaseMob>();
 			// Heals in steps of 10 every 0.1s up to 60% of max; max 100 from 35 takes 45, 55, 65,
 			// so 0.3s and ending above the threshold.
 			while (slime.slimeStats.currentHealth < slime.slimeStats.maxHealth * 0.6f)
@@ -191,7 +190,6 @@ public class ProtoFireRange : MonoBehaviour
 		// Cleared only after the fireRate pause, which sets the gap before LateUpdate starts the
 		// next round.
 		this.insideCoro = false;
-		yield break;
 	}
 
 	private IEnumerator DanceAll()
@@ -243,6 +241,5 @@ public class ProtoFireRange : MonoBehaviour
 		}
 		yield return new WaitForSeconds(this.fireRate);
 		this.insideCoro = false;
-		yield break;
 	}
 }
