@@ -95,9 +95,7 @@ public class CombatManager : MonoBehaviour
 	public Vector2 playerDirection
 	{
 		get {
-			Vector2 dir = new Vector2();
-			dir = GameManager._Instance.inputManager.tPosSwipeLeftDir;
-			return dir;
+			return GameManager._Instance.inputManager.tPosSwipeLeftDir;
 		}
 	}
 
@@ -245,7 +243,7 @@ public class CombatManager : MonoBehaviour
 	{
 		float dmgDealt = 0;
 		float variance = 0;
-		int actualDmagDealt = 0;
+		int actualDmgDealt = 0;
 
 		switch (_form) {
 
@@ -254,39 +252,39 @@ public class CombatManager : MonoBehaviour
 				variance = _str + Random.Range(0, (_lvl + _str) / 4f + 1);
 				// Example: atk 10, def 4, str 2, lvl 6 gives 6 × (2 + up to 3) = 12 to 30 after
 				// rounding up.
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * variance);
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * variance);
 				break;
 
 			case DamageFormula.Player_Basic:
 				dmgDealt = _atk - _def;
 				variance = _str + Random.Range(0, (_lvl + _str) / 8f + 1);
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * variance);
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * variance);
 				break;
 
 			case DamageFormula.Physical_Tanky:
 				dmgDealt = _atk + _lvl - _def;
 				variance = _str + Random.Range(0, (_lvl + _str) / 8f + 1);
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * variance);
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * variance);
 				break;
 
 			case DamageFormula.Physical_Rapid:
 				dmgDealt = _atk + _lvl;
 				variance = ((_str + _spr) / 2f) + Random.Range(0, (_lvl + _str) / 8f + 1);
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * variance);
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * variance);
 				break;
 
 			case DamageFormula.Physical_Burst:
 				dmgDealt = _atk + _lvl - _def;
 				// Range(0, str) + 1 plus a level term, so burst damage scales from 1× up to
 				// roughly str+1× the base.
-				variance = Random.Range(0f, (1f + _str) - 1f) + 1 + Random.Range(0, (float)(_lvl + _str) / 8f);
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * variance);
+				variance = Random.Range(0f, (1f + _str) - 1f) + 1 + Random.Range(0, (_lvl + _str) / 8f);
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * variance);
 				break;
 
 			case DamageFormula.Physical_Long:
 				dmgDealt = _atk - _def;
-				variance = (float)(_str + _spd) / 2f + Random.Range(0f, (_lvl + _str) / 8f + 1);
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * variance);
+				variance = (_str + _spd) / 2f + Random.Range(0f, (_lvl + _str) / 8f + 1);
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * variance);
 				break;
 
 			case DamageFormula.Physical_Multi:
@@ -294,31 +292,31 @@ public class CombatManager : MonoBehaviour
 				variance = Random.Range(0f, (1f + _str) - 3f) + 3 + Random.Range(0f, (_lvl + _str) / 8f);
 				// Variance is multiplied by 1.5 in place before use; with str 2, 3 + Range(0, 0)
 				// gives a 4.5× floor.
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * (variance *= 1.5f));
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * (variance *= 1.5f));
 				break;
 
 			case DamageFormula.Magic_Short:
 				dmgDealt = _atk - _def;
 				variance = _mag + (Random.Range(0, (_lvl + _mag) / 8f) + 1);
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * variance);
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * variance);
 				break;
 
 			case DamageFormula.Magic_Long:
 				dmgDealt = _atk - _def;
 				variance = _mag + (Random.Range(0, (_lvl + _mag) / 8f) + 1);
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * variance);
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * variance);
 				break;
 
 			case DamageFormula.Magic_Buff:
 				dmgDealt = _atk;
 				variance = _mag + (Random.Range(0, (_lvl + _mag) / 8f) + 1);
-				actualDmagDealt = Mathf.CeilToInt(dmgDealt * variance);
+				actualDmgDealt = Mathf.CeilToInt(dmgDealt * variance);
 				break;
 		}
 
 		// The dodge roll is computed but does not affect the returned damage.
 		bool chanceToDodge = Random.Range(0, _spr/4) > Random.Range(0, 100) ? true : false;
-		return actualDmagDealt;
+		return actualDmgDealt;
 	}
 
 	public void AddExperience (UniMob_Base mobData)
@@ -550,7 +548,7 @@ public class CombatManager : MonoBehaviour
 
 	private int GetHardestMobID ()
 	{
-		int totalMobsAvailable = (int)GameManager._Instance.database.Enemies.Length;
+		int totalMobsAvailable = GameManager._Instance.database.Enemies.Length;
 		// Caps the pool at the first eight mob types, or fewer if the database has fewer.
 		int mobs = 8;
 		if (mobs >= totalMobsAvailable) {
@@ -574,14 +572,14 @@ public class CombatManager : MonoBehaviour
 		Vector3 mobSpawnPoint = GetRandomSpawnPoint ();
 
 		// Spawn lower mobs more often
-		float bleh = Random.Range (0, 100) / 100f;
+		float spawnRoll = Random.Range (0, 100) / 100f;
 		
 		// Check if mob ID exists
-		if (bleh < mobSpawnChance 
+		if (spawnRoll < mobSpawnChance 
 			&& GameManager._Instance.database != null 
 			&& GameManager._Instance.database.Enemies.Length > 0) {
 			
-			GameObject spawn = (GameObject)Instantiate (GameManager._Instance.database.Enemies[mobID].gameObject, null);
+			GameObject spawn = Instantiate (GameManager._Instance.database.Enemies[mobID].gameObject, null);
 				
 			UniMob_Base mob = spawn.GetComponent<UniMob_Base>();
 				
