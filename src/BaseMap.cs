@@ -126,8 +126,7 @@ public class BaseMap : BaseDeco {
     {
         get
         {
-            Vector3 pos = Vector3.zero;
-            pos = mapEdge.GetChild( 0 ).transform.position;
+            Vector3 pos = mapEdge.GetChild( 0 ).transform.position;
             var endCurPos = Camera.main.ScreenToWorldPoint( new Vector2( Camera.main.pixelWidth / 2, 0 ) );
             var curPos = Camera.main.ScreenToWorldPoint( Vector2.zero );
             // endCurPos is at the screen middle and curPos at the left edge, so their gap is half
@@ -144,8 +143,7 @@ public class BaseMap : BaseDeco {
     {
         get
         {
-            Vector3 pos = Vector3.zero;
-            pos = mapEdge.GetChild( 0 ).transform.position;
+            Vector3 pos = mapEdge.GetChild( 0 ).transform.position;
             var endCurPos = Camera.main.ScreenToWorldPoint( new Vector2( Camera.main.pixelWidth / 2, 0 ) );
             var curPos = Camera.main.ScreenToWorldPoint( Vector2.zero );
             var offset = ( endCurPos.x - curPos.x ) / 2;
@@ -159,8 +157,7 @@ public class BaseMap : BaseDeco {
     {
         get
         {
-            Vector3 pos = Vector3.zero;
-            pos = mapEdge.GetChild( 1 ).transform.position;
+            Vector3 pos = mapEdge.GetChild( 1 ).transform.position;
             var endCurPos = Camera.main.ScreenToWorldPoint( new Vector2( Camera.main.pixelWidth / 2, 0 ) );
             var curPos = Camera.main.ScreenToWorldPoint( Vector2.zero );
             var offset = ( endCurPos.x - curPos.x ) / 2;
@@ -174,8 +171,7 @@ public class BaseMap : BaseDeco {
     {
         get
         {
-            Vector3 pos = Vector3.zero;
-            pos = mapEdge.GetChild( 1 ).transform.position;
+            Vector3 pos = mapEdge.GetChild( 1 ).transform.position;
             var endCurPos = Camera.main.ScreenToWorldPoint( new Vector2( Camera.main.pixelWidth / 2, 0 ) );
             var curPos = Camera.main.ScreenToWorldPoint( Vector2.zero );
             var offset = ( endCurPos.x - curPos.x ) / 2;
@@ -191,8 +187,7 @@ public class BaseMap : BaseDeco {
     {
         get
         {
-            Vector3 pos = Vector3.zero;
-            pos = mapEdge.GetChild( 0 ).transform.position;
+            Vector3 pos = mapEdge.GetChild( 0 ).transform.position;
             var endCurPos = Camera.main.ScreenToWorldPoint( new Vector2( Camera.main.pixelWidth / 2, 0 ) );
             var curPos = Camera.main.ScreenToWorldPoint( Vector2.zero );
             // Here the offset is the full half view width, so the camera's view starts at the left
@@ -208,8 +203,7 @@ public class BaseMap : BaseDeco {
     {
         get
         {
-            Vector3 pos = Vector3.zero;
-            pos = mapEdge.GetChild( 1 ).transform.position;
+            Vector3 pos = mapEdge.GetChild( 1 ).transform.position;
             var midPos = Camera.main.ScreenToWorldPoint( new Vector2( Camera.main.pixelWidth / 2, 0 ) );
             var endPos = Camera.main.ScreenToWorldPoint( new Vector2( Camera.main.pixelWidth, 0 ) );
             // The distance from the screen middle to the right edge is half the view width, so the
@@ -379,12 +373,12 @@ public class BaseMap : BaseDeco {
         // steps 1 to xQuadrants from the left edge. For example, width 20 with 4 quadrants gives a
         // step of 8 and offsets of 8, 16, 24 and 32.
         Vector3 quadrantRight = ( ( totalSize.x ) * 2 ) / ( xQuadrants + 1 ) * Vector3.right;
-        Vector3 quadrandDown = ( ( totalSize.y ) * 2 ) / ( yQuadrants + 1 ) * Vector3.up;
+        Vector3 quadrantDown = ( ( totalSize.y ) * 2 ) / ( yQuadrants + 1 ) * Vector3.up;
 
         // Each row first moves up one vertical step, so row 0 is already one step in from
         // upperLeftVec3. Centers are added row by row, so index j = row * xQuadrants + column.
         for ( int i = 0; i < yQuadrants; i++ ) {
-            upperLeftVec3.y += quadrandDown.y;
+            upperLeftVec3.y += quadrantDown.y;
 
             //Sets the row to +1x
             for ( int j = 0; j < xQuadrants; j++ ) {
@@ -422,12 +416,12 @@ public class BaseMap : BaseDeco {
                 while ( !gaveUp && quadrantCenters.Count > 0 ) {
                     //Loop all quadrants.
                     for ( int j = 0; j < quadrantCenters.Count; j++ ) {
-                        // spawnChance is read as a percent. With randy from 0-99, a spawnChance of
+                        // spawnChance is read as a percent. With roll from 0-99, a spawnChance of
                         // 50 passes half the time.
-                        int randy = UnityEngine.Random.Range( 0, 100 );
+                        int roll = UnityEngine.Random.Range( 0, 100 );
                         attempts++;
                         //50 < 100%
-                        if ( randy < spawnChance ) {
+                        if ( roll < spawnChance ) {
                             Vector3 randPos = quadrantCenters[j] + ( (Vector3)UnityEngine.Random.insideUnitCircle * spawnRadius );
                             randPos.z = 0;
                             SpawnMob( randPos, id );
@@ -495,9 +489,9 @@ public class BaseMap : BaseDeco {
 
                 //Loop all quadrants.
                 for ( int j = 0; j < quadrantCenters.Count; j++ ) {
-                    int randy = UnityEngine.Random.Range( 0, 100 );
+                    int roll = UnityEngine.Random.Range( 0, 100 );
                     //50 < 100%
-                    if ( randy < spawnableChances[spawnableObjectIndex] * 100 ) {
+                    if ( roll < spawnableChances[spawnableObjectIndex] * 100 ) {
                         if ( spawnableObjectsParent.childCount > 0 ) {
                             bool preventSpawn = false;
 
@@ -519,25 +513,25 @@ public class BaseMap : BaseDeco {
                             }
 
                             if ( !preventSpawn ) {
-                                var newRock = Instantiate( spawnableObjectsParent.GetChild( spawnableObjectIndex ).gameObject, spawnedObjectsParent );
-                                newRock.name = "Obj " + spawnableObjectIndex.ToString() + j.ToString();
-                                newRock.transform.SetParent( spawnedObjectsParent );
-                                newRock.transform.position = quadrantCenters[j] + ( (Vector3)UnityEngine.Random.insideUnitCircle * spawnRadius );
+                                var newObject = Instantiate( spawnableObjectsParent.GetChild( spawnableObjectIndex ).gameObject, spawnedObjectsParent );
+                                newObject.name = "Obj " + spawnableObjectIndex.ToString() + j.ToString();
+                                newObject.transform.SetParent( spawnedObjectsParent );
+                                newObject.transform.position = quadrantCenters[j] + ( (Vector3)UnityEngine.Random.insideUnitCircle * spawnRadius );
                                 // Range(0,100) > 50 passes for 51-99, so a flip happens 49 times
                                 // in 100 when flipping is enabled.
-                                bool rand1or0 = spawnableRandomlyFlip[spawnableObjectIndex] ? UnityEngine.Random.Range( 0, 100 ) > 50 ? true : false : false; //Don't even bother if don't want too walk 50% chance, else just pass
-                                var xScale = rand1or0 ? -1 : 1;
-                                newRock.transform.localScale = new Vector3( xScale, 1, 1 );
+                                bool flip = spawnableRandomlyFlip[spawnableObjectIndex] && UnityEngine.Random.Range( 0, 100 ) > 50; //Don't even bother if don't want too walk 50% chance, else just pass
+                                var xScale = flip ? -1 : 1;
+                                newObject.transform.localScale = new Vector3( xScale, 1, 1 );
                                 // Any added SortingGroup takes the background's sorting layer so
                                 // the object sorts against it.
-                                if ( newRock.transform.GetComponent<SortingGroup>() == null ) {
-                                    var sortGroup = newRock.AddComponent<SortingGroup>();
+                                if ( newObject.transform.GetComponent<SortingGroup>() == null ) {
+                                    var sortGroup = newObject.AddComponent<SortingGroup>();
                                     sortGroup.sortingLayerID = this.mapBackground.sortingLayerID;
                                 }
                                 // Sorting order falls as y rises, so lower objects draw in front.
                                 // For example, y 1.5 gives order -1500.
-                                newRock.transform.GetComponent<SortingGroup>().sortingOrder = (int)( newRock.transform.position.y * -1000 );
-                                newRock.gameObject.SetActive( true );
+                                newObject.transform.GetComponent<SortingGroup>().sortingOrder = (int)( newObject.transform.position.y * -1000 );
+                                newObject.SetActive( true );
                             }
                         }
                     }
