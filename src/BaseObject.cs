@@ -27,8 +27,7 @@ public class BaseObject : MonoBehaviour {
 		get {
 			// Lower objects on screen get a larger (less negative) order, so they draw in front;
 			// e.g. screen y 300 gives -300, y 120 gives -120.
-			int r = -(int)Camera.main.WorldToScreenPoint(transform.position).y;
-			return r;
+			return -(int)Camera.main.WorldToScreenPoint(transform.position).y;
 		} 
 	}
 
@@ -106,8 +105,8 @@ public class BaseObject : MonoBehaviour {
   public bool isMoving()
   {
   	bool tmpMoved = false;  	
-  	float tplf = ((transform.position - lastFramePosition) / Time.deltaTime).magnitude;
-  	if(tplf > 0.25f || isMovingToSpawn || ( myBody != null && myBody.velocity.magnitude > 0.25f ) )
+  	float frameSpeed = ((transform.position - lastFramePosition) / Time.deltaTime).magnitude;
+  	if(frameSpeed > 0.25f || isMovingToSpawn || ( myBody != null && myBody.velocity.magnitude > 0.25f ) )
   	{
   		tmpMoved = true;
   	}
@@ -281,7 +280,6 @@ public class BaseObject : MonoBehaviour {
 		if(_Debug)
 		{
 			if(isMoving()){
-			float temp = magnitude;
 			Gizmos.DrawSphere(transform.position, 0.4f);
 			Gizmos.DrawSphere(lastPos, 0.2f);
 			

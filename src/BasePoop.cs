@@ -31,10 +31,10 @@ public class BasePoop : BaseItem {
 	public override void Update () {
 		
 		
-		int rslime = Random.Range(0, GameManager._Instance.playerData.slimeData.Count);
+		int slimeIndex = Random.Range(0, GameManager._Instance.playerData.slimeData.Count);
 		// The payout is recomputed every frame, so the amount paid is whatever was rolled on the
 		// frame of the tap.
-		itemValue =  Random.Range(GameManager._Instance.slimeList.Count*( GameManager._Instance.GetSlimeData(rslime).classType+1), GameManager._Instance.GetSlimeData(rslime).level * GameManager._Instance.playerData.slimeData.Count * GameManager._Instance.GetSlimeData(rslime).classType);
+		itemValue =  Random.Range(GameManager._Instance.slimeList.Count*( GameManager._Instance.GetSlimeData(slimeIndex).classType+1), GameManager._Instance.GetSlimeData(slimeIndex).level * GameManager._Instance.playerData.slimeData.Count * GameManager._Instance.GetSlimeData(slimeIndex).classType);
 		
 		base.Update();
 		
@@ -45,8 +45,7 @@ public class BasePoop : BaseItem {
 			
 			if(coinParticle != null)
 			{
-				Vector3 temp = transform.position;
-				coinParticle.transform.position = temp;
+				coinParticle.transform.position = transform.position;
 				coinParticle.Emit(UnityEngine.Random.Range(8,16));
 			}
 			
@@ -86,8 +85,7 @@ public class BasePoop : BaseItem {
 	{
 		if(poopParticle != null)
 		{
-			Vector3 temp = transform.position;
-			poopParticle.transform.position = temp;
+			poopParticle.transform.position = transform.position;
 			poopParticle.Emit(UnityEngine.Random.Range(6,10));
 		}
 	}

@@ -85,7 +85,6 @@ public class CountModule : MonoBehaviour
         {
             if (!counters[i].gameObject.activeInHierarchy)
             {
-                Vector3 onGFXPosition = counters[i].transform.position;
                 counters[i].transform.SetParent(active);
                 counters[i].gameObject.SetActive(true);
                 counters[i].Play();
@@ -99,11 +98,10 @@ public class CountModule : MonoBehaviour
         if (currentActive > 0)
         {
             // The last child is removed, so orbs leave in the reverse of the order they came.
-            Transform counterTransform = active.GetChild(active.childCount - 1).transform;
-            Vector3 onGFXPosition = counterTransform.transform.position;
+            Transform counterTransform = active.GetChild(active.childCount - 1);
             counterTransform.gameObject.SetActive(false);
             counterTransform.SetParent(storage);
-                counterTransform.transform.localPosition = Vector3.zero;
+            counterTransform.localPosition = Vector3.zero;
         }
     }
 

@@ -19,11 +19,11 @@ public class EmoteBehavior : StateMachineBehaviour {
         {
             // Half a percent of maxHealth, truncated: 1000 gives 5, and a maxHealth under 200
             // gives 0.
-            slime.TakeDamage((int)((float)slime.slimeStats.maxHealth * 0.005f));
+            slime.TakeDamage((int)(slime.slimeStats.maxHealth * 0.005f));
         }
         else if (happyPercent > 0.69f)
         {
-            slime.HealDamage((int)((float)slime.slimeStats.maxHealth * 0.005f));
+            slime.HealDamage((int)(slime.slimeStats.maxHealth * 0.005f));
         }
     }
 }

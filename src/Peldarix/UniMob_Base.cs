@@ -55,8 +55,7 @@ namespace Peldarix
                 // Velocity is the displacement since the last LateUpdate divided by this frame's
                 // delta time, so it is only meaningful after one LateUpdate has run. For example,
                 // a move of 0.05 units in a frame of 0.0167 s reads as about 3 units per second.
-                Vector3 _v = (this.transform.position - previousPosition) / Time.deltaTime;
-                return (Vector2)_v;
+                return (this.transform.position - previousPosition) / Time.deltaTime;
             }
         }
 
@@ -376,8 +375,6 @@ namespace Peldarix
 
         public virtual void ProcessDeath()
         {
-            float _spawnTime = 255f;
-
             if (GameManager._Instance.combatManager != null)
             {
                 GameManager._Instance.combatManager.AddExperience(this);
@@ -418,8 +415,7 @@ namespace Peldarix
 
         public virtual void ProcessRewards()
         {
-            int _rewardCoin = mobCoin;
-            GameManager._Instance.coinManager.SpawnCoin(this.transform.position, _rewardCoin);
+            GameManager._Instance.coinManager.SpawnCoin(this.transform.position, mobCoin);
         }
 
         public virtual void SetStats()
@@ -515,9 +511,9 @@ namespace Peldarix
                     // does nothing.
                     if (i == cIndex)
                     {
-                        if (mob_EffectsParent.GetChild(i).transform.childCount > 0)
+                        if (mob_EffectsParent.GetChild(i).childCount > 0)
                         {
-                            ParticleSystem[] _particles = mob_EffectsParent.GetChild(i).transform.GetComponentsInChildren<ParticleSystem>();
+                            ParticleSystem[] _particles = mob_EffectsParent.GetChild(i).GetComponentsInChildren<ParticleSystem>();
                             if (_particles.Length > 0)
                             {
                                 for (int p = 0; p < _particles.Length; p++)
