@@ -579,7 +579,7 @@ public class CombatManager : MonoBehaviour
 			&& GameManager._Instance.database != null 
 			&& GameManager._Instance.database.Enemies.Length > 0) {
 			
-			GameObject spawn = Instantiate (GameManager._Instance.database.Enemies[mobID].gameObject, null);
+			GameObject spawn = Instantiate (GameManager._Instance.database.Enemies[mobID], null);
 				
 			UniMob_Base mob = spawn.GetComponent<UniMob_Base>();
 				
