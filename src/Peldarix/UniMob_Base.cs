@@ -210,13 +210,6 @@ namespace Peldarix
             }
 
 
-            // The player layer mask can match this mob's own collider, so this drops it as a
-            // target.
-            if (closestAgroTarget == transform)
-            {
-                closestAgroTarget = null;
-            }
-
             if (closestAgroTarget != null && !GameManager._Instance.combatManager.playerSlime.isDead)
             {
                 agroDirection = (closestAgroTarget.position - this.transform.position).x > 0 ? +1 : -1;
